@@ -14,6 +14,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.View
             DataContext = new ChangePredefinedAdministrativeUserPasswordViewModel();
 
             InitializeComponent();
+
+            // The state is loaded from the database once the window is shown.
+            Loaded += (sender, args) => ((ChangePredefinedAdministrativeUserPasswordViewModel)DataContext).LoadConfigurationFromDatabaseCommand.Execute(null);
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Commands;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Components.Commands;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ConfigureDatabaseConnection;
-using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.LogUrl;
-using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ServerStatus;
 using IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Availability.ServerCertificateValidation;
 using IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Configuration;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.View;

@@ -5,7 +5,7 @@ using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ConfigureDatabaseConn
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands;
 using IXSALIA.TMWeb.ConfigurationTool.UnityConfiguration;
 using IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Configuration;
-using Unity.Attributes;
+using Unity;
 
 namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main
 {

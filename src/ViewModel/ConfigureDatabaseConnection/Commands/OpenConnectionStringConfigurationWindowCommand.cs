@@ -38,7 +38,7 @@ public class OpenConnectionStringConfigurationWindowCommand : BaseAsyncCommand
         // thread after an await; Invoke blocks until the dialog closes.
         Application.Current.Dispatcher.Invoke(() =>
         {
-            EditConnectionStringWindow editConnectionStringWindow = new EditConnectionStringWindow(editConnectionStringViewModel)
+            View.EditConnectionStringWindow editConnectionStringWindow = new View.EditConnectionStringWindow(editConnectionStringViewModel)
             {
                 Owner = WindowUtils.GetPreviousMainWindow()
             };

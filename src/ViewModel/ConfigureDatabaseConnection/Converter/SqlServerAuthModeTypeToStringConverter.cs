@@ -18,7 +18,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ConfigureDatabase
             {
                 case SqlServerAuthModeType.WindowsAuthentication:
                     return ConfigureDatabaseConnectionView.SqlServerAuthModeTypeWindowsAuthentification;
-                case SqlServerAuthModeType.MixedMode:
+                case SqlServerAuthModeType.SqlServerAndWindowsAuthenticationMode:
                     return ConfigureDatabaseConnectionView.SqlServerAuthModeTypeMixedMode;
                 // Any other auth mode, such as one not yet determined, is shown as empty text
                 // instead of throwing.

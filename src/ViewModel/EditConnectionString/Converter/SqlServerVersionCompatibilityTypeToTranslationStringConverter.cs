@@ -18,13 +18,13 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			SqlServerVersionCompatibilityType sqlServerVersionCompatibilityType = (SqlServerVersionCompatibilityType)value;
 			switch (sqlServerVersionCompatibilityType)
 			{
-			case SqlServerVersionCompatibilityType.VersionCompatibilityUnknown:
+			case SqlServerVersionCompatibilityType.Unknown:
 				return EditConnectionStringWindow.SqlServerVersionCompatibilityType_Unknown;
-			case SqlServerVersionCompatibilityType.VersionIsComptabile:
+			case SqlServerVersionCompatibilityType.Compatible:
 				return EditConnectionStringWindow.SqlServerVersionCompatibilityType_Compatible;
-			case SqlServerVersionCompatibilityType.VersionIsTooOld:
+			case SqlServerVersionCompatibilityType.ProbablyCompatible:
 				return EditConnectionStringWindow.SqlServerVersionCompatibilityType_TooOld;
-			case SqlServerVersionCompatibilityType.VersionIsTooNew:
+			case SqlServerVersionCompatibilityType.ProbablyTooNew:
 				return EditConnectionStringWindow.SqlServerVersionCompatibilityType_TooNew;
 			default:
 				// A member added to the enum without a matching case here throws, so new values

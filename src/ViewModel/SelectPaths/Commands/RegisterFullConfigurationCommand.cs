@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths.Comma
             if (timeMasterWebInstallation == null)
             {
                 logger.Info("installation paths of view model are invalid");
-                MessageBoxUtils.ShowError(SelectPathsWindow.SelectedInstallationIsInvalid);
+                MessageBoxUtils.ShowError(Properties.SelectPathsWindow.SelectedInstallationIsInvalid);
                 return;
             }
 
@@ -45,7 +45,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths.Comma
             {
                 logger.Info("TimeMaster Web installation from view model is invalid and will not be used: " +
                             timeMasterWebInstallation);
-                MessageBoxUtils.ShowError(SelectPathsWindow.SelectedInstallationIsInvalid);
+                MessageBoxUtils.ShowError(Properties.SelectPathsWindow.SelectedInstallationIsInvalid);
                 return;
             }
 
@@ -133,7 +133,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths.Comma
                 // the new window is shown before the old one closes, so one window stays open.
                 // With WPF's default shutdown on last window close, closing first could end the
                 // application.
-                MainWindow mainWindow = new MainWindow(mainViewModel);
+                View.MainWindow mainWindow = new View.MainWindow(mainViewModel);
                 mainWindow.Show();
                 selectConfigurationWindow.Close();
                 Application.Current.MainWindow = mainWindow;

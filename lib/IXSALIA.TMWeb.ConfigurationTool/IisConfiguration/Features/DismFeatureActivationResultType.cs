@@ -1,0 +1,10 @@
+namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Features
+{
+    public enum DismFeatureActivationResultType
+    {
+        Success,
+        SuccessButRestartIsRequired,
+        Fail,
+        DismCouldNotBeInitialized
+    }
+}

@@ -1,0 +1,11 @@
+namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Features
+{
+    public enum DismFeatureActivationStateType
+    {
+        Enabled,
+        Disabled,
+        DisabledWithPayloadRemoved,
+        Error,
+        EnabledWithPendingRestart
+    }
+}

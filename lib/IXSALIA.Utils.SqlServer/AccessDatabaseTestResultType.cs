@@ -1,0 +1,11 @@
+namespace IXSALIA.Utils.SqlServer
+{
+    public enum AccessDatabaseTestResultType
+    {
+        Successful,
+        AuthenticationOfUserFailed,
+        Timeout,
+        UserCannotAccessDatabase,
+        UnknownError
+    }
+}
