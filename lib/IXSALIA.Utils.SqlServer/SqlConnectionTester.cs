@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
 
@@ -12,6 +13,11 @@ namespace IXSALIA.Utils.SqlServer
         private const int LoginFailed = 18456;
         private const int CannotOpenDatabase = 4060;
         private const int TimeoutExpired = -2;
+
+        /// <summary>
+        /// The severity of an error that ends the connection, such as an unreachable server.
+        /// </summary>
+        private const byte NetworkErrorClass = 20;
 
         public async Task<AccessDatabaseTestResultType> ExecuteAccessDatabaseTestAsync(string connectionString)
         {
@@ -36,11 +42,7 @@ namespace IXSALIA.Utils.SqlServer
             {
                 return AccessDatabaseTestResultType.UserCannotAccessDatabase;
             }
-            catch (SqlException e) when (e.Number == TimeoutExpired || e.InnerException is System.ComponentModel.Win32Exception || e.InnerException is System.Net.Sockets.SocketException)
-            {
-                return AccessDatabaseTestResultType.Timeout;
-            }
-            catch (System.Net.Sockets.SocketException)
+            catch (SqlException e) when (e.Number == TimeoutExpired || e.Class >= NetworkErrorClass || e.InnerException is Win32Exception)
             {
                 return AccessDatabaseTestResultType.Timeout;
             }
