@@ -62,8 +62,6 @@ namespace Microsoft.Web.Administration
             }
         }
 
-        public int Count => items.Count;
-
         protected T AddNew(T item)
         {
             lock (items)
@@ -75,14 +73,6 @@ namespace Microsoft.Web.Administration
 
                 items.Add(item);
                 return item;
-            }
-        }
-
-        public void Remove(T item)
-        {
-            lock (items)
-            {
-                items.Remove(item);
             }
         }
 
