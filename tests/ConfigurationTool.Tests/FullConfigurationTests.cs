@@ -18,8 +18,8 @@ namespace ConfigurationTool.Tests
 
             await test.Configuration.ReadConfigurationAsync();
 
-            Assert.Equal(new Uri("http://server:8080/TimemasterWeb/"), test.Configuration.UrlConfiguration.FrontendUri);
-            Assert.Equal(new Uri("http://server:8080/TimemasterWebBackend/"), test.Configuration.UrlConfiguration.BackendUri);
+            Assert.Equal(new Uri("http://localhost:8080/TimemasterWeb/"), test.Configuration.UrlConfiguration.FrontendUri);
+            Assert.Equal(new Uri("http://localhost:8080/TimemasterWebBackend/"), test.Configuration.UrlConfiguration.BackendUri);
             Assert.True(test.Configuration.Plus6SyncConfiguration.IsPlus6SyncEnabled);
             Assert.Equal("key-7", test.Configuration.Plus7SyncConfiguration.ApiKey);
             var connectionString = test.Configuration.DatabaseConfiguration.ConnectionStringConfiguration;
@@ -76,8 +76,8 @@ namespace ConfigurationTool.Tests
             await test.Configuration.RestoreDeletedConfigJsonAfter1Dot9DeinstallationAsync();
             await test.Configuration.EnsureExistingConfigJson();
 
-            Assert.Equal(new Uri("http://server:8080/TimemasterWebBackend/"), test.Configuration.UrlConfiguration.BackendUri);
-            Assert.Equal("http://server:8080/TimemasterWebBackend/", (string)JObject.Parse(test.ConfigJson)["backendUrl"]);
+            Assert.Equal(new Uri("http://localhost:8080/TimemasterWebBackend/"), test.Configuration.UrlConfiguration.BackendUri);
+            Assert.Equal("http://localhost:8080/TimemasterWebBackend/", (string)JObject.Parse(test.ConfigJson)["backendUrl"]);
             Assert.True(test.Installation.IsValid);
         }
 

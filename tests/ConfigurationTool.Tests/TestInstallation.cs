@@ -10,8 +10,8 @@ namespace ConfigurationTool.Tests
     /// </summary>
     internal sealed class TestInstallation
     {
-        public TestInstallation(string configJson = "{ \"backendUrl\": \"http://server:8080/TimemasterWebBackend/\", \"title\": \"TM\" }",
-            string userConfig = "<appSettings><add key=\"FrontendUrl\" value=\"http://server:8080/TimemasterWeb/\" /><add key=\"Plus6SyncEnabled\" value=\"true\" /><add key=\"Plus7ApiKey\" value=\"key-7\" /><add key=\"Other\" value=\"kept\" /></appSettings>",
+        public TestInstallation(string configJson = "{ \"backendUrl\": \"http://localhost:8080/TimemasterWebBackend/\", \"title\": \"TM\" }",
+            string userConfig = "<appSettings><add key=\"FrontendUrl\" value=\"http://localhost:8080/TimemasterWeb/\" /><add key=\"Plus6SyncEnabled\" value=\"true\" /><add key=\"Plus7ApiKey\" value=\"key-7\" /><add key=\"Other\" value=\"kept\" /></appSettings>",
             string connectionStrings = "<connectionStrings><add name=\"TimemasterWeb\" connectionString=\"Data Source=SQL01;Initial Catalog=TMWeb;User ID=tm;Password=secret\" providerName=\"System.Data.SqlClient\" /></connectionStrings>")
         {
             Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tmweb-" + Guid.NewGuid().ToString("N")));
