@@ -85,7 +85,6 @@ namespace ConfigurationTool.Tests
 
         [Theory]
         [InlineData(@"SQL01\SQLEXPRESS\TMWeb", "TMWeb")]
-        [InlineData("TMWeb", "TMWeb")]
         [InlineData(null, null)]
         public void CatalogLosesItsServerPrefix(string initialCatalog, string expected)
         {

@@ -34,6 +34,14 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Features
         /// </summary>
         public static bool IsProgressAvailable => true;
 
+        /// <summary>
+        /// The 64-bit system folder; a 32-bit process on a 64-bit Windows reaches it through
+        /// Sysnative.
+        /// </summary>
+        internal static string SystemDirectory => Environment.Is64BitProcess || !Environment.Is64BitOperatingSystem
+            ? Environment.SystemDirectory
+            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Sysnative");
+
         public static async Task<DismFeatureActivationStateType> GetWindowsFeaturesActivationStateAsync()
         {
             return Aggregate(await GetFeatureStatesAsync(requiredFeatures));
@@ -138,12 +146,8 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Features
         /// </summary>
         private static async Task<(int ExitCode, string Output)> RunDismAsync(string arguments)
         {
-            // a 32-bit process on a 64-bit Windows reaches the 64-bit dism.exe through Sysnative
-            string systemDirectory = Environment.Is64BitProcess || !Environment.Is64BitOperatingSystem
-                ? Environment.SystemDirectory
-                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Sysnative");
-
-            var startInfo = new ProcessStartInfo(Path.Combine(systemDirectory, "dism.exe"), arguments)
+            // English output, whatever the language of Windows
+            var startInfo = new ProcessStartInfo(Path.Combine(SystemDirectory, "dism.exe"), "/English " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

@@ -21,7 +21,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.StartManager
                     return StartIisManagerStatusType.FeatureIsNotInstalled;
                 }
 
-                string executable = Path.Combine(Environment.SystemDirectory, "inetsrv", "InetMgr.exe");
+                string executable = Path.Combine(IisFeatureManager.SystemDirectory, "inetsrv", "InetMgr.exe");
                 if (!File.Exists(executable))
                 {
                     return StartIisManagerStatusType.ExecutableNotFoundError;

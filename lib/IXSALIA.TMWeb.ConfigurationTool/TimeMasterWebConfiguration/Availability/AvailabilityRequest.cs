@@ -48,8 +48,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Availabilit
                     request.IsTimedOut = true;
                     request.Error = e;
                 }
-                catch (HttpRequestException e)
+                catch (Exception e)
                 {
+                    // no connection, or it broke off
                     request.Error = e;
                 }
             }
