@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 
 namespace IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Configuration.Database
 {
     /// <summary>
-    /// Maps the key types to SqlClient's canonical key names; synonyms such as "Server" or "UID"
-    /// are read as their canonical key.
+    /// Maps the key types to SqlClient's canonical key names, which ConnectionStringConfiguration
+    /// enumerates.
     /// </summary>
     public static class ConnectionStringKeyUtils
     {
@@ -35,26 +34,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.TimeMasterWebConfiguration.Configurati
 
         public static bool TryFromString(string key, out ConnectionStringKeyType keyType)
         {
-            var canonicalName = GetCanonicalName(key);
-            var match = keyNames.Where(entry => string.Equals(entry.Value, canonicalName, StringComparison.OrdinalIgnoreCase)).ToList();
+            var match = keyNames.Where(entry => string.Equals(entry.Value, key, StringComparison.OrdinalIgnoreCase)).ToList();
             keyType = match.FirstOrDefault().Key;
             return match.Count == 1;
-        }
-
-        /// <summary>
-        /// The canonical name of a key SqlClient knows, else the key itself.
-        /// </summary>
-        public static string GetCanonicalName(string key)
-        {
-            try
-            {
-                var builder = new SqlConnectionStringBuilder { ConnectionString = $"{key}=x" };
-                return builder.Keys.Cast<string>().FirstOrDefault(builder.ShouldSerialize) ?? key;
-            }
-            catch (Exception)
-            {
-                return key;
-            }
         }
     }
 }
