@@ -29,9 +29,8 @@ namespace IXSALIA.Utils.SqlServer
 
             // "tcp:HOST\INSTANCE,1433" gives HOST and INSTANCE
             string name = sqlServerName ?? string.Empty;
-            int prefixEnd = name.IndexOf(':');
-            name = prefixEnd >= 0 && prefixEnd < 4 ? name.Substring(prefixEnd + 1) : name;
-            name = name.Split(',')[0].Trim();
+            string protocol = new[] { "tcp:", "np:", "lpc:" }.FirstOrDefault(prefix => name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase));
+            name = name.Substring(protocol?.Length ?? 0).Split(',')[0].Trim();
             string[] parts = name.Split('\\');
             hostName = parts[0];
             instanceName = parts.Length > 1 && parts[1].Length > 0 ? parts[1] : SqlServerRegistry.DefaultInstanceName;
