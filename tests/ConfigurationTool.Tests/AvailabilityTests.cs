@@ -55,6 +55,13 @@ namespace ConfigurationTool.Tests
 
             var viewModel = new ComponentsViewModel(configuration);
             await viewModel.CheckAvailabilityOfAllComponentsCommand.ExecuteAsync(null);
+            // The constructor's own check is not awaited; when it started after this one, it is the
+            // newest and publishes the result a moment later.
+            for (int wait = 0; wait < 150 && (viewModel.FrontendComponentEntry.Availability == ComponentAvailabilityType.Discovering
+                || viewModel.BackendComponentEntry.Availability == ComponentAvailabilityType.Discovering); wait++)
+            {
+                await Task.Delay(100);
+            }
 
             return viewModel;
         }

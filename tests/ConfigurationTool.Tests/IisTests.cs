@@ -83,16 +83,28 @@ namespace ConfigurationTool.Tests
             string certificate = Path.Combine(test.Root.FullName, "certificate.pem");
             Run($"req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=tm.example.org -addext subjectAltName=DNS:tm.example.org,DNS:*.example.org -keyout {key} -out {certificate}");
             Run($"pkcs12 -export -inkey {key} -in {certificate} -out {pfx} -passout pass:secret -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
-            byte[] hash = new X509Certificate2(pfx, "secret").GetCertHash();
+            var imported = new X509Certificate2(pfx, "secret");
+            byte[] hash = imported.GetCertHash();
 
-            TimeMasterIisConfigurator.LoadCertificateFileIntoStore(pfx, "secret");
-            var viewModel = new DeployTmWebViewModel(test.Configuration);
-            viewModel.ReadIisConfigurationCommand.Execute(null);
+            try
+            {
+                TimeMasterIisConfigurator.LoadCertificateFileIntoStore(pfx, "secret");
+                var viewModel = new DeployTmWebViewModel(test.Configuration);
+                viewModel.ReadIisConfigurationCommand.Execute(null);
 
-            var listed = viewModel.Certificates.Single(certificateViewModel => certificateViewModel.CertificateHash.SequenceEqual(hash));
-            Assert.Equal("My", listed.CertificateStore);
-            Assert.Equal(new[] { "tm.example.org", "*.example.org" }, listed.Subjects);
-            Assert.Throws<System.Security.Cryptography.CryptographicException>(() => TimeMasterIisConfigurator.LoadCertificateFileIntoStore(pfx, "wrong"));
+                var listed = viewModel.Certificates.Single(certificateViewModel => certificateViewModel.CertificateHash.SequenceEqual(hash));
+                Assert.Equal("My", listed.CertificateStore);
+                Assert.Equal(new[] { "tm.example.org", "*.example.org" }, listed.Subjects);
+                Assert.Throws<System.Security.Cryptography.CryptographicException>(() => TimeMasterIisConfigurator.LoadCertificateFileIntoStore(pfx, "wrong"));
+            }
+            finally
+            {
+                using (var store = new X509Store(StoreName.My, StoreLocation.LocalMachine))
+                {
+                    store.Open(OpenFlags.ReadWrite);
+                    store.Remove(imported);
+                }
+            }
         }
 
         private Site AddSite(string name, int port)
