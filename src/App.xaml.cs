@@ -26,6 +26,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware
         protected override async void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // Set before any window exists: a text box bound with UpdateSourceTrigger=PropertyChanged
+            // (the address in EditUriWindow) keeps what is typed instead of the normalised value.
+            FrameworkCompatibilityPreferences.KeepTextBoxDisplaySynchronizedWithTextProperty = false;
 
             logger.Info("***");
             logger.Info($"*** started configuration tool (version: {Assembly.GetExecutingAssembly().GetName().Version})");

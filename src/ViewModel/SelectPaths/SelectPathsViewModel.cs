@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths
             {
                 // IsSetupInstalled and IsSelectionValid are derived from this path, so they get
                 // notified too. This setter never writes the DTO; SelectDirectoryCommand does that
-                // itself.
+                // itself, and RegisterFullConfigurationCommand stores a typed path once confirmed.
                 if (string.Equals(setupInstallationPath, value, StringComparison.Ordinal)) return;
                 setupInstallationPath = value;
                 OnPropertyChanged(nameof(IsSetupInstalled));

@@ -4,6 +4,7 @@ using System.Windows;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.Logging;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Commands;
+using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Configuration;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Properties;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.View;
@@ -47,6 +48,17 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths.Comma
                             timeMasterWebInstallation);
                 MessageBoxUtils.ShowError(Properties.SelectPathsWindow.SelectedInstallationIsInvalid);
                 return;
+            }
+
+            // a setup path typed into the box (not browsed) is stored here, once it is confirmed
+            // valid, together with its mode (never stored while it kept its default), so the next
+            // start finds it.
+            if (viewModel.PathMode == PathModeType.SetupInstalltion)
+            {
+                var selectedTimeMasterWebInstallation = ConfigurationProvider.SelectedTimeMasterWebInstallation;
+                selectedTimeMasterWebInstallation.SetupInstallationPath = new DirectoryInfo(viewModel.SetupInstallationPath);
+                selectedTimeMasterWebInstallation.PathMode = PathModeType.SetupInstalltion;
+                ConfigurationProvider.SelectedTimeMasterWebInstallation = selectedTimeMasterWebInstallation;
             }
 
             logger.Info("use following TimeMaster Web installation: " + timeMasterWebInstallation);
