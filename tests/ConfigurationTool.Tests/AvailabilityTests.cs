@@ -54,17 +54,29 @@ namespace ConfigurationTool.Tests
             configuration.UrlConfiguration.BackendUri = backendUri;
 
             var viewModel = new ComponentsViewModel(configuration);
-            await viewModel.CheckAvailabilityOfAllComponentsCommand.ExecuteAsync(null);
-            // The constructor's own check is not awaited; when it started after this one, it is the
-            // newest and publishes the result a moment later.
-            for (int wait = 0; wait < 150 && (viewModel.FrontendComponentEntry.Availability == ComponentAvailabilityType.Discovering
-                || viewModel.BackendComponentEntry.Availability == ComponentAvailabilityType.Discovering); wait++)
+            // Only the newest check of all view models publishes its result. The constructor's own
+            // check, when it starts after this one, publishes it a moment later; a check left over
+            // from an earlier test's view model that starts late drops it, so the check is repeated.
+            for (int attempt = 0; attempt < 5; attempt++)
             {
-                await Task.Delay(100);
+                await viewModel.CheckAvailabilityOfAllComponentsCommand.ExecuteAsync(null);
+                for (int wait = 0; wait < 30 && IsDiscovering(viewModel); wait++)
+                {
+                    await Task.Delay(100);
+                }
+
+                if (!IsDiscovering(viewModel))
+                {
+                    break;
+                }
             }
 
             return viewModel;
         }
+
+        private static bool IsDiscovering(ComponentsViewModel viewModel) =>
+            viewModel.FrontendComponentEntry.Availability == ComponentAvailabilityType.Discovering
+            || viewModel.BackendComponentEntry.Availability == ComponentAvailabilityType.Discovering;
 
         /// <summary>
         /// An HTTP server on 127.0.0.1 that answers each path with the given status and body.
