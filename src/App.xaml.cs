@@ -79,8 +79,10 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware
             var registeredInstallation = selectedTimeMasterWebInstallation?.SetupInstallationPath;
 
             // A detected installation replaces the stored one only when no setup path is stored or
-            // the stored path no longer exists; an existing stored path always wins.
-            if (selectedTimeMasterWebInstallation.SetupInstallationPath == null || !selectedTimeMasterWebInstallation.SetupInstallationPath.Exists)
+            // the stored path no longer exists; an existing stored path and a complete manual
+            // selection always win.
+            if (!(selectedTimeMasterWebInstallation.PathMode == PathModeType.ManualInstalltion && selectedTimeMasterWebInstallation.IsValid) &&
+                (selectedTimeMasterWebInstallation.SetupInstallationPath == null || !selectedTimeMasterWebInstallation.SetupInstallationPath.Exists))
             {
                 // no installation registered yet
                 if (detectedInstallation?.FullName != registeredInstallation?.FullName)

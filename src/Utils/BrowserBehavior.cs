@@ -32,8 +32,11 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils
             var webBrowserForFullHtml = dependencyObject as WebBrowser;
             if (webBrowserForFullHtml != null)
             {
-                // NavigateToString renders the string directly instead of loading a URL.
-                webBrowserForFullHtml.NavigateToString(args.NewValue as string);
+                // NavigateToString renders the string directly instead of loading a URL; it takes
+                // no empty text, so a null or empty value shows a blank page.
+                var html = args.NewValue as string;
+                if (string.IsNullOrEmpty(html)) webBrowserForFullHtml.Navigate("about:blank");
+                else webBrowserForFullHtml.NavigateToString(html);
             }
         }
     }

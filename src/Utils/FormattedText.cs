@@ -16,10 +16,11 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils
     public static class FormattedText
     {
         /// <summary>
-        /// The property is registered under the name "ValueProperty". GetValue reads TextBlock.Text
+        /// The property is registered under the name "Value", so a binding or style in XAML sets it;
+        /// each change on a text block is rendered through SetValue. GetValue reads TextBlock.Text
         /// rather than this property, so round trips show plain text only.
         /// </summary>
-        public static DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("ValueProperty", typeof (string), typeof (FormattedText), new FrameworkPropertyMetadata((string) string.Empty, FrameworkPropertyMetadataOptions.Inherits | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+        public static DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof (string), typeof (FormattedText), new FrameworkPropertyMetadata((string) string.Empty, FrameworkPropertyMetadataOptions.Inherits | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => { if (d is TextBlock textBlock) SetValue(textBlock, (string) e.NewValue); }));
 
         public static string GetValue(TextBlock textBlock)
         {

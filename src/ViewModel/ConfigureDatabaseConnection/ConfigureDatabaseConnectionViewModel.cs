@@ -408,17 +408,21 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ConfigureDatabase
         public void ImportFullConfiguration()
         {
             // Rebuilds the list from scratch so entries removed from the configuration do not
-            // linger; an empty configuration leaves an empty list.
-            ConnectionStringKeyValuePairs?.Clear();
-
-            foreach (var connectionStringKeyValuePair in fullConfiguration.DatabaseConfiguration.ConnectionStringConfiguration)
+            // linger; an empty configuration leaves an empty list. It runs under the collection's
+            // lock, because the import also runs on a background thread.
+            lock (lockObjectConnectionStringKeyValuePairs)
             {
-                var viewModel = new ConnectionStringKeyValuePairViewModel
+                ConnectionStringKeyValuePairs?.Clear();
+
+                foreach (var connectionStringKeyValuePair in fullConfiguration.DatabaseConfiguration.ConnectionStringConfiguration)
                 {
-                    Key = connectionStringKeyValuePair.Key,
-                    Value = connectionStringKeyValuePair.Value.ToString()
-                };
-                ConnectionStringKeyValuePairs?.Add(viewModel);
+                    var viewModel = new ConnectionStringKeyValuePairViewModel
+                    {
+                        Key = connectionStringKeyValuePair.Key,
+                        Value = connectionStringKeyValuePair.Value.ToString()
+                    };
+                    ConnectionStringKeyValuePairs?.Add(viewModel);
+                }
             }
         }
     }

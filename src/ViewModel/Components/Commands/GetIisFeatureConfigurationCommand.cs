@@ -22,8 +22,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Components.Comman
 
         public override async Task AsyncExecution(object parameter)
         {
-            // Shown while the read runs; if the read fails this state remains, because the catch
-            // returns before it is replaced.
+            // Shown while the read runs; a failed read shows that the state could not be read.
             viewModel.IisFeaturesActivationState = IisFeaturesActivationStateType.ReadingFeatureState;
             DismFeatureActivationStateType actualWindowsFeaturesActivationState;
             try
@@ -33,6 +32,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Components.Comman
             catch (Exception exception)
             {
                 logger.Error("could not get feature configuration of the IIS", exception);
+                viewModel.IisFeaturesActivationState = IisFeaturesActivationStateType.CouldNotGetActivationState;
                 return;
             }
             viewModel.IisFeaturesActivationState = GetIisFeaturesActivationStateType(actualWindowsFeaturesActivationState);

@@ -78,8 +78,8 @@ public class CreateLoginCommand : BaseAsyncCommand
     private async Task CreateLogin(string userId, string password)
     {
         // A login is only created when the server accepts SQL Server authentication; in
-        // Windows-only mode this returns without error, so the caller still reports success.
-        if (viewModel.SqlServerAuthModeType != SqlServerAuthModeType.SqlServerAndWindowsAuthenticationMode) return;
+        // Windows-only mode this throws, so the caller reports that no login was created.
+        if (viewModel.SqlServerAuthModeType != SqlServerAuthModeType.SqlServerAndWindowsAuthenticationMode) throw new InvalidOperationException("SQL Server authentication is not enabled");
 
         // Cannot be reached with null from the execute path, which already rejects empty user ids.
         if (userId == null) return;

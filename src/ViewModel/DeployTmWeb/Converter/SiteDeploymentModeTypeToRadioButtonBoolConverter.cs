@@ -37,13 +37,14 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb.Conve
         }
 
         /// <summary>
-        /// The checked value is ignored and the button's own mode is returned. This relies on WPF
-        /// writing the value back only for the radio button that becomes checked.
+        /// The radio button that becomes checked returns its own mode; the one that becomes
+        /// unchecked writes nothing back.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             CastUtils.CheckIsOfType<bool>(value);
             CastUtils.CheckIsOfType<string>(parameter);
+            if (false.Equals(value)) return Binding.DoNothing;
 
             switch ((string)parameter)
             {

@@ -31,10 +31,14 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			// ConvertBack ignores whether the value is true or false and always returns the type
-			// named by the parameter.
+			// The button that becomes checked returns the type named by the parameter; the one
+			// that becomes unchecked writes nothing back.
 			CastUtils.CheckIsOfType<bool>(value);
 			CastUtils.CheckIsOfType<string>(parameter);
+			if (false.Equals(value))
+			{
+				return Binding.DoNothing;
+			}
 			switch ((string)parameter)
 			{
 			case "Default":

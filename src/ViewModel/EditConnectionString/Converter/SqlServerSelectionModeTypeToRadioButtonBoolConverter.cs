@@ -25,7 +25,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 		{
 			CastUtils.CheckIsOfType<bool>(value);
 			CastUtils.CheckIsOfType<string>(parameter);
-			// Returns the parameter's mode whatever bool comes back from the button.
+			// Returns the parameter's mode when the button becomes checked; an unchecked button
+			// writes nothing back.
+			if (false.Equals(value))
+			{
+				return Binding.DoNothing;
+			}
 			return EnumUtils.Parse<SqlServerSelectionModeType>((string)parameter);
 		}
 	}

@@ -24,10 +24,13 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SelectPaths.Conve
         }
 
         /// <summary>
-        /// the value is ignored; the member named by the parameter is returned.
+        /// the member named by the parameter is returned when the button becomes checked; an
+        /// unchecked button writes nothing back.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
+            if (false.Equals(value))
+                return Binding.DoNothing;
             return Enum.Parse(typeof(PathModeType), parameter.ToString());
         }
     }
