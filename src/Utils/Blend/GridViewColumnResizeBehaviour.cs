@@ -12,12 +12,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils.Blend
         protected override void OnAttached()
         {
             base.OnAttached();
-            ListView _view = AssociatedObject;
-            if (_view != null)
+            ListView view = AssociatedObject;
+            if (view != null)
             {
                 // Items changes trigger a refit, so auto-width columns grow or shrink to fit the
                 // new content.
-                AddHandler(_view.Items);
+                AddHandler(view.Items);
             }
         }
 
@@ -55,12 +55,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils.Blend
 
         protected override void OnDetaching()
         {
-            ListView _view = AssociatedObject;
-            if (_view != null)
+            ListView view = AssociatedObject;
+            if (view != null)
             {
                 // The handler is removed on detach so the Items collection does not keep this
                 // behaviour alive.
-                RemoveHandler(_view.Items);
+                RemoveHandler(view.Items);
             }
             base.OnDetaching();
         }

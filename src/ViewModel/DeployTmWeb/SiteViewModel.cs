@@ -12,7 +12,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb
     /// </summary>
     public class SiteViewModel : BaseViewModel
     {
-        private IEnumerable<SiteBindingViewModel> bindinds;
+        private IEnumerable<SiteBindingViewModel> bindings;
         private IEnumerable<SiteApplicationViewModel> siteApplications;
 
         private string name;
@@ -46,7 +46,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb
 
         public IEnumerable<SiteBindingViewModel> Bindings
         {
-            get { return this.bindinds; }
+            get { return this.bindings; }
 
             set
             {
@@ -57,7 +57,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb
                     return;
                 }
 
-                this.bindinds = value;
+                this.bindings = value;
                 this.OnPropertyChanged(nameof(this.Bindings));
                 // BindingsAsString is computed from Bindings, so it must be raised here as well,
                 // or its display goes stale.

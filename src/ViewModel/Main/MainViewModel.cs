@@ -27,9 +27,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main
 
         private ConfigurePlus7SyncCommand _configurePlus7SyncCommand;
 
-        private SeeConfigurationFilesCommand _seeConfigurationFiles;
+        private SeeConfigurationFilesCommand _seeConfigurationFilesCommand;
 
-        private ZipLogFilesCommand _zipLogFiles;
+        private ZipLogFilesCommand _zipLogFilesCommand;
 
         private ChangePredefinedAdministrativeUserPasswordCommand _changePredefinedAdministrativeUserPasswordCommand;
 
@@ -150,12 +150,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main
         {
             get
             {
-                return _seeConfigurationFiles;
+                return _seeConfigurationFilesCommand;
             }
             set
             {
-                if (object.Equals(_seeConfigurationFiles, value)) return;
-                _seeConfigurationFiles = value;
+                if (object.Equals(_seeConfigurationFilesCommand, value)) return;
+                _seeConfigurationFilesCommand = value;
                 OnPropertyChanged(nameof(SeeConfigurationFilesCommand));
             }
         }
@@ -167,12 +167,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main
         {
             get
             {
-                return _zipLogFiles;
+                return _zipLogFilesCommand;
             }
             set
             {
-                if (object.Equals(_zipLogFiles, value)) return;
-                _zipLogFiles = value;
+                if (object.Equals(_zipLogFilesCommand, value)) return;
+                _zipLogFilesCommand = value;
                 OnPropertyChanged(nameof(ZipLogFilesCommand));
             }
         }

@@ -7,36 +7,36 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.SeeConfigurationF
 	public class SeeConfigurationFilesViewModel : BaseViewModel {
 		private readonly FullConfiguration fullConfiguration;
 
-		private IEnumerable<ConfigurationFileViewModel> __configurationFiles;
+		private IEnumerable<ConfigurationFileViewModel> configurationFiles;
 		public IEnumerable<ConfigurationFileViewModel> ConfigurationFiles {
-			get => __configurationFiles;
+			get => configurationFiles;
 			set {
 				// Assigning the same list again raises no change notification.
-				if (Equals(__configurationFiles, value)) { return; }
+				if (Equals(configurationFiles, value)) { return; }
 
-				__configurationFiles = value;
+				configurationFiles = value;
 				OnPropertyChanged(nameof(ConfigurationFiles));
 			}
 		}
 
-		private ConfigurationFileViewModel __selectedConfigurationFile;
+		private ConfigurationFileViewModel selectedConfigurationFile;
 		public ConfigurationFileViewModel SelectedConfigurationFile {
-			get => __selectedConfigurationFile;
+			get => selectedConfigurationFile;
 			set {
-				if (Equals(__selectedConfigurationFile, value)) { return; }
+				if (Equals(selectedConfigurationFile, value)) { return; }
 
-				__selectedConfigurationFile = value;
+				selectedConfigurationFile = value;
 				OnPropertyChanged(nameof(SelectedConfigurationFile));
 			}
 		}
 
-		private CloseWindowCommand __closeWindowCommand;
+		private CloseWindowCommand closeWindowCommand;
 		public CloseWindowCommand CloseWindowCommand {
-			get => __closeWindowCommand;
+			get => closeWindowCommand;
 			set {
-				if (Equals(__closeWindowCommand, value)) { return; }
+				if (Equals(closeWindowCommand, value)) { return; }
 
-				__closeWindowCommand = value;
+				closeWindowCommand = value;
 				OnPropertyChanged(nameof(CloseWindowCommand));
 			}
 		}

@@ -65,8 +65,8 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ChangePredefinedA
 
                     // Recovery needs a migrated database; without it the window closes instead of
                     // offering a reset.
-                    bool isRecoveryIsAvailable = await sqlServerInstance.IsRecoveryAvailableAsync();
-                    if (!isRecoveryIsAvailable)
+                    bool isRecoveryAvailable = await sqlServerInstance.IsRecoveryAvailableAsync();
+                    if (!isRecoveryAvailable)
                     {
                         logger.Error("The database has not the correct migration. The database has to be migrated.");
                         MessageBoxUtils.ShowError(PcSoftware.Properties.ChangePredefinedAdministrativeUserPasswordWindow.ErrorDatabaseHasWrongMigrationState);

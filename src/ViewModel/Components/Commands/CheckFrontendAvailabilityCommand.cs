@@ -84,7 +84,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Components.Comman
 
             // An availability type without a mapping throws, so a new checker value must be added
             // here as well.
-            ComponentAvailabilityType converterComponentAvailabilityType = frontendAvailability.AvailabilityType switch
+            ComponentAvailabilityType componentAvailabilityType = frontendAvailability.AvailabilityType switch
             {
                 FrontendAvailabilityType.OnlineAndComponent => ComponentAvailabilityType.Available,
                 FrontendAvailabilityType.Offline => ComponentAvailabilityType.Unavailable,
@@ -95,7 +95,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Components.Comman
                 _ => throw new NotImplementedException(),
             };
 
-            componentsViewModel.FrontendComponentEntry.Availability = converterComponentAvailabilityType;
+            componentsViewModel.FrontendComponentEntry.Availability = componentAvailabilityType;
             // A missing error leaves the details empty rather than null.
             componentsViewModel.FrontendComponentEntry.AvailabilityDetails = frontendAvailability.CheckError?.ToString() ?? string.Empty;
             componentsViewModel.FrontendComponentEntry.LatestServerCertificateValidationResult = frontendAvailability.ServerCertificateValidationResult;

@@ -21,22 +21,22 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb.Comma
 
         public override void Execute(object parameter)
         {
-            AddCertificate.AddCertificateViewModel continueDisabledDataViewModel =
+            AddCertificate.AddCertificateViewModel addCertificateViewModel =
                 UnityConfig.Resolve<AddCertificate.AddCertificateViewModel>();
 
             // ShowDialog blocks until the dialog closes, so the success flag is read only after
             // the user has finished.
             Application.Current.Dispatcher.Invoke(() =>
             {
-                var importDataWindow = new AddCertificateWindow(continueDisabledDataViewModel)
+                var addCertificateWindow = new AddCertificateWindow(addCertificateViewModel)
                 {
                     Owner = WindowUtils.GetPreviousMainWindow()
                 };
 
-                importDataWindow.ShowDialog();
+                addCertificateWindow.ShowDialog();
             });
 
-            if (continueDisabledDataViewModel.WasAddingCertificateSuccessful)
+            if (addCertificateViewModel.WasAddingCertificateSuccessful)
             {
                 // Re-reading the server configuration refreshes the certificate and site lists, so
                 // the new certificate can be selected.

@@ -20,13 +20,13 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 	{
 		private static readonly ILogger logger = LoggingFactory.CreateLogger<EditConnectionStringCommand>();
 
-		private readonly EditConnectionStringViewModel configureDatabaseConnectionViewModel;
+		private readonly EditConnectionStringViewModel editConnectionStringViewModel;
 
 		private readonly FullConfiguration fullConfiguration;
 
-		public EditConnectionStringCommand(EditConnectionStringViewModel configureDatabaseConnectionViewModel, FullConfiguration fullConfiguration)
+		public EditConnectionStringCommand(EditConnectionStringViewModel editConnectionStringViewModel, FullConfiguration fullConfiguration)
 		{
-			this.configureDatabaseConnectionViewModel = configureDatabaseConnectionViewModel;
+			this.editConnectionStringViewModel = editConnectionStringViewModel;
 			this.fullConfiguration = fullConfiguration;
 		}
 
@@ -39,9 +39,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 				// is caught before anything is written.
 				fullConfiguration.DatabaseConfiguration.ConnectionStringConfiguration.ConnectionString = connectionString;
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				logger.Info("the connection string from the view model is not valid", ex2);
+				logger.Info("the connection string from the view model is not valid", ex);
 				MessageBoxUtils.ShowError(Properties.EditConnectionStringWindow.CannotParseConnectionStringError);
 				return;
 			}
@@ -58,7 +58,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 				return;
 			}
 			// Set only after a successful write, so callers can tell a saved edit from a cancel.
-			configureDatabaseConnectionViewModel.WasEdited = true;
+			editConnectionStringViewModel.WasEdited = true;
 			CloseWindow();
 		}
 
@@ -68,13 +68,13 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 		/// </summary>
 		private string GetConnectionStringFromViewModel()
 		{
-			ConnectionStringInputType inputType = configureDatabaseConnectionViewModel.InputType;
+			ConnectionStringInputType inputType = editConnectionStringViewModel.InputType;
 			if (inputType == ConnectionStringInputType.Direct)
 			{
-				return configureDatabaseConnectionViewModel.ConnectionString;
+				return editConnectionStringViewModel.ConnectionString;
 			}
 			IEnumerable<ConnectionStringKeyType> allowedKeyTypesForInputType = ConnectionStringKeyTypeUtils.GetAllowedKeyTypesForInputType(inputType);
-			IDictionary<ConnectionStringKeyType, object> configuredConfigurationStringAsDictionary = configureDatabaseConnectionViewModel.GetConfiguredConfigurationStringAsDictionary();
+			IDictionary<ConnectionStringKeyType, object> configuredConfigurationStringAsDictionary = editConnectionStringViewModel.GetConfiguredConfigurationStringAsDictionary();
 			SqlConnectionStringBuilder sqlConnectionStringBuilder = new SqlConnectionStringBuilder();
 			foreach (KeyValuePair<ConnectionStringKeyType, object> item in configuredConfigurationStringAsDictionary)
 			{
@@ -95,7 +95,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			// thread.
 			Application.Current.Dispatcher.Invoke((Action)delegate
 			{
-				new CloseWindowCommand(configureDatabaseConnectionViewModel).Execute(null);
+				new CloseWindowCommand(editConnectionStringViewModel).Execute(null);
 			});
 		}
 	}

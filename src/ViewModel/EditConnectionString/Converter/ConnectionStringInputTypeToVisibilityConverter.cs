@@ -19,9 +19,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			CastUtils.CheckIsOfType<ConnectionStringInputType>(value);
 			CastUtils.CheckIsOfType<string>(parameter);
 			ConnectionStringInputType connectionStringInputType = (ConnectionStringInputType)value;
-			string text = (string)parameter;
-			bool flag = false;
-			switch (text)
+			string parameterName = (string)parameter;
+			bool isVisible = false;
+			switch (parameterName)
 			{
 			case "ConnectionString":
 				// Only Direct shows the raw connection string box; every other input type
@@ -30,7 +30,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 				{
 					break;
 				}
-				flag = true;
+				isVisible = true;
 				break;
 			case "Data Source":
 			case "Initial Catalog":
@@ -38,12 +38,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			case "Password":
 			case "Integrated Security":
 				// Key fields are visible only when the current input type allows that key.
-				flag = ConnectionStringKeyTypeUtils.GetAllowedKeyTypesForInputType(connectionStringInputType).Contains(ConnectionStringKeyUtils.FromString(text));
+				isVisible = ConnectionStringKeyTypeUtils.GetAllowedKeyTypesForInputType(connectionStringInputType).Contains(ConnectionStringKeyUtils.FromString(parameterName));
 				break;
 			}
 			// An unrecognised parameter leaves the flag false, so that field is collapsed instead
 			// of raising an error.
-			if (!flag)
+			if (!isVisible)
 			{
 				return Visibility.Collapsed;
 			}

@@ -17,8 +17,8 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			CastUtils.CheckIsOfType<string>(parameter);
 			SqlServerSelectionModeType sqlServerSelectionModeType = (SqlServerSelectionModeType)value;
 			// The parameter is parsed as an enum name, so it has to match a member name exactly.
-			SqlServerSelectionModeType sqlServerSelectionModeType2 = EnumUtils.Parse<SqlServerSelectionModeType>((string)parameter);
-			return sqlServerSelectionModeType == sqlServerSelectionModeType2;
+			SqlServerSelectionModeType parameterSqlServerSelectionModeType = EnumUtils.Parse<SqlServerSelectionModeType>((string)parameter);
+			return sqlServerSelectionModeType == parameterSqlServerSelectionModeType;
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
