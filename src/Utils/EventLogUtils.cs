@@ -22,8 +22,6 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils
                 throw new IOException(string.Format("the event log executable does not exist ({0})", eventLogFile));
             }
 
-            eventLogPath = eventLogPath ?? "";
-
             // The /c:Application argument opens the viewer on the Application log.
             Process.Start(eventLogPath, "/c:Application");
         }

@@ -20,13 +20,11 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils
         /// each change on a text block is rendered through SetValue. GetValue reads TextBlock.Text
         /// rather than this property, so round trips show plain text only.
         /// </summary>
-        public static DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof (string), typeof (FormattedText), new FrameworkPropertyMetadata((string) string.Empty, FrameworkPropertyMetadataOptions.Inherits | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => { if (d is TextBlock textBlock) SetValue(textBlock, (string) e.NewValue); }));
+        public static DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof (string), typeof (FormattedText), new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.Inherits | FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => { if (d is TextBlock textBlock) SetValue(textBlock, (string) e.NewValue); }));
 
         public static string GetValue(TextBlock textBlock)
         {
-            var value = (string) textBlock.GetValue(TextBlock.TextProperty);
-
-            return value;
+            return (string) textBlock.GetValue(TextBlock.TextProperty);
         }
 
         /// <summary>

@@ -69,7 +69,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Utils
             if (Application.Current.Windows[windowIndex].GetType().Namespace.StartsWith("Microsoft.VisualStudio"))
             {
                 // skip vs debugger windows
-                return GetWindow( windowIndex = windowIndex - 1);
+                return GetWindow(windowIndex - 1);
             }
             return Application.Current.Windows[windowIndex];
         }

@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.Windows.Controls;
 using IXSALIA.Library.Utils.Common;
@@ -21,10 +20,9 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ValidationRules
         {
             CastUtils.CheckIsOfType<string>(value);
 
-            Uri uri;
             // Only whether UriUtils.ParseHttpUri succeeds matters here; the parsed Uri is
             // discarded.
-            if (UriUtils.ParseHttpUri((string) value, out uri))
+            if (UriUtils.ParseHttpUri((string) value, out _))
             {
                 return success;
             }

@@ -62,10 +62,9 @@ public class CertificateViewModel : BaseViewModel
             if (Subjects == null)
                 return false;
 
-            var subjects = Subjects;
             // Needs at least two subjects; for example, one subject hides the selection and two
             // show it.
-            return subjects != null && subjects.Count() > 1;
+            return Subjects.Count() > 1;
         }
     }
 

@@ -60,7 +60,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ConfigurePlus7Syn
 
 		private void CloseWindow()
 		{
-			Application.Current.Dispatcher.Invoke((Action)delegate
+			Application.Current.Dispatcher.Invoke(delegate
 			{
 				// Dispatched to the UI thread because this runs after an await.
 				viewModel.CloseWindowCommand.Execute(null);

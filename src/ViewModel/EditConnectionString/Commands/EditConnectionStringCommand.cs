@@ -93,7 +93,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 		{
 			// Runs on the UI dispatcher because the code after the await may be on a worker
 			// thread.
-			Application.Current.Dispatcher.Invoke((Action)delegate
+			Application.Current.Dispatcher.Invoke(delegate
 			{
 				new CloseWindowCommand(editConnectionStringViewModel).Execute(null);
 			});

@@ -26,7 +26,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			case "ConnectionString":
 				// Only Direct shows the raw connection string box; every other input type
 				// collapses it.
-				if (connectionStringInputType == ConnectionStringInputType.Default || connectionStringInputType != ConnectionStringInputType.Direct)
+				if (connectionStringInputType != ConnectionStringInputType.Direct)
 				{
 					break;
 				}

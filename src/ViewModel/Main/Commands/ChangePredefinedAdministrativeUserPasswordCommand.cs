@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Commands;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.View;
@@ -17,7 +16,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
             // Invoke runs the dialog on the UI thread and blocks the caller until the dialog has
             // closed.
             System.Windows.Application.Current.Dispatcher.Invoke(
-                new Action(() =>
+                () =>
                 {
                     ChangePredefinedAdministrativeUserPasswordWindow changePredefinedAdministrativeUserPasswordWindow =
                         new ChangePredefinedAdministrativeUserPasswordWindow();
@@ -26,7 +25,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
                     // Once the modal dialog has closed, MainWindow is pointed back at the owner
                     // the dialog was attached to.
                     Application.Current.MainWindow = changePredefinedAdministrativeUserPasswordWindow.Owner;
-                }));
+                });
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using IXSALIA.Library.Utils.Logging;
 using System.Windows;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Commands;
@@ -34,7 +33,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
         private void ChangeToSelectPathsWindow()
         {
             Application.Current.Dispatcher.Invoke(
-                new Action(() =>
+                () =>
                 {
                     // Captured before the new window is shown, so the window that gets closed is
                     // the old main screen.
@@ -60,7 +59,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
                     // Later commands and dialogs that go through Application.Current.MainWindow
                     // now refer to the path selection window.
                     Application.Current.MainWindow = selectPathsWindow;
-                }));
+                });
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.Commands;
 using IXSALIA.TMWeb.ConfigurationTool.PcSoftware.View;
@@ -33,7 +32,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
             // entered in an earlier opening carries over.
             ConfigurePlus6SyncViewModel viewModel = new ConfigurePlus6SyncViewModel(this.fullConfiguration);
             Application.Current.Dispatcher.Invoke(
-                new Action(() =>
+                () =>
                 {
                     ConfigurePlus6SyncWindow window = new ConfigurePlus6SyncWindow(viewModel);
                     // Owner makes the dialog modal to the main screen. After ShowDialog returns,
@@ -41,7 +40,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.Main.Commands
                     window.Owner = WindowUtils.GetPreviousMainWindow();
                     window.ShowDialog();
                     Application.Current.MainWindow = window.Owner;
-                }));
+                });
         }
     }
 }
