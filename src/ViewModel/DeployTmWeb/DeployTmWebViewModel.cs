@@ -29,7 +29,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.DeployTmWeb
         /// Port 443 counts as taken for a plain-HTTP site, so an HTTP site cannot sit on the
         /// default HTTPS port.
         /// </summary>
-        private static readonly IList<int> forbiddenHttpPorts = new List<int> { 443 };
+        private static readonly IList<int> forbiddenHttpPorts = new List<int> { defaultHttpsPort };
 
         private readonly FullConfiguration fullConfiguration;
 
