@@ -49,7 +49,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ZipLogFiles
         /// </summary>
         private IDateFrame _dateFilter;
 
-        private bool _isLogfileGenerationRunning = false;
+        private bool _isGenerationRunning = false;
 
         /// <summary>
         /// Initialisiert eine neue Instanz der <see cref="GenerateDiagnosisDataViewModel"/> Klasse.
@@ -269,12 +269,12 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.ZipLogFiles
         {
             get
             {
-                return _isLogfileGenerationRunning;
+                return _isGenerationRunning;
             }
             set
             {
-                if (_isLogfileGenerationRunning == value) return;
-                _isLogfileGenerationRunning = value;
+                if (_isGenerationRunning == value) return;
+                _isGenerationRunning = value;
                 OnPropertyChanged(nameof(IsGenerationRunning));
             }
         }

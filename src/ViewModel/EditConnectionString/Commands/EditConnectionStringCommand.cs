@@ -53,7 +53,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 			}
 			catch (Exception ex)
 			{
-				logger.Error("cannot write connection string to ConnectionString.config", ex);
+				logger.Error("cannot write connection string to ConnectionStrings.config", ex);
 				MessageBoxUtils.ShowError(Properties.EditConnectionStringWindow.ConnectionStringCannotBeWrittenToFile);
 				return;
 			}

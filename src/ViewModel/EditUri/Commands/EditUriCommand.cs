@@ -55,7 +55,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditUri.Commands 
             // even if the write fails.
             fullConfiguration.UrlConfiguration.FrontendUri = uri;
             try {
-                // The frontend address lives in User.config, the backend address in config.js, so
+                // The frontend address lives in User.config, the backend address in config.json, so
                 // each component writes a different file.
                 await fullConfiguration.WriteUserConfigAsync();
             } catch (Exception e) {
@@ -69,7 +69,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditUri.Commands 
             try {
                 await fullConfiguration.WriteConfigJsonAsync();
             } catch (Exception e) {
-                logger.Error("cannot write configured backend uri to config.js", e);
+                logger.Error("cannot write configured backend uri to config.json", e);
                 MessageBoxUtils.ShowError(Properties.EditUri.UriCannotBeWrittenToFile);
             }
         }
