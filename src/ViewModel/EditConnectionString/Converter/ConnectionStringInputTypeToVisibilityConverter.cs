@@ -41,7 +41,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.PcSoftware.ViewModel.EditConnectionStr
 				isVisible = ConnectionStringKeyTypeUtils.GetAllowedKeyTypesForInputType(connectionStringInputType).Contains(ConnectionStringKeyUtils.FromString(parameterName));
 				break;
 			}
-			// An unrecognised parameter leaves the flag false, so that field is collapsed instead
+			// An unrecognised parameter leaves isVisible false, so that field is collapsed instead
 			// of raising an error.
 			if (!isVisible)
 			{
